@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class Checkpoint : MonoBehaviour
+{
+	void Start()
+	{
+	}
+
+	void Update()
+	{
+	}
+}
