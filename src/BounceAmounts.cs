@@ -1,0 +1,6 @@
+public enum BounceAmounts
+{
+	None,
+	Small,
+	Large
+}

@@ -1,0 +1,8 @@
+public enum JumpStates
+{
+	Grounded,
+	Jumping,
+	Gliding,
+	Bouncing,
+	Falling
+}

@@ -1,0 +1,6 @@
+public enum SpawnStates
+{
+	Asleep,
+	Awake,
+	Dying
+}
