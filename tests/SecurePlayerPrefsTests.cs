@@ -1,0 +1,20 @@
+using UnityEngine;
+using Xunit;
+
+public class SecurePlayerPrefsTests
+{
+	[Fact]
+	public void StoresIntsAndFloatsWithACheckAndRejectsATamperedValue()
+	{
+		World.Start(0);
+		SecurePlayerPrefs.SetInt("HighScoreLevel1", 1200);
+		SecurePlayerPrefs.SetFloat("Volume", 0.3f);
+		SecurePlayerPrefs.Save();
+		PlayerPrefs.Open(World.Prefs);
+		Assert.Equal(1200, SecurePlayerPrefs.GetInt("HighScoreLevel1", 0));
+		Assert.Equal(0.3f, SecurePlayerPrefs.GetFloat("Volume", 0));
+
+		PlayerPrefs.SetInt(SecurePlayerPrefs.CalculateMD5Hash("HighScoreLevel1"), 999999);
+		Assert.Equal(7, SecurePlayerPrefs.GetInt("HighScoreLevel1", 7));
+	}
+}
