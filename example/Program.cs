@@ -69,19 +69,20 @@ public static class Player
 				Engine.Step();
 			}
 			Input.Set(new KeyCode[0], false, false, pointer);
+			if (pointing) {
+				// The release takes a frame of its own.
+				Engine.Step();
+			}
 			Engine.Print(Status());
 		}
 	}
 
 	/// <summary>
-	/// The centre of the active collider of that name within the camera's view.
+	/// The centre of the active collider of that name.
 	/// </summary>
 	static Vector3 Centre(string name)
 	{
-		var found = new Collider2D[4096];
-		Camera camera = Camera.main;
-		int count = Physics2D.OverlapAreaNonAlloc(camera.ScreenToWorldPoint(Vector3.zero), camera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0)), found);
-		var collider = found.Take(count).FirstOrDefault(c => c.name == name);
+		var collider = Engine.All<Collider2D>().FirstOrDefault(c => c.name == name && c.enabled && c.gameObject.activeInHierarchy);
 		if (collider == null) {
 			throw new ArgumentException("no active collider named " + name);
 		}

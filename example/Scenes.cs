@@ -168,6 +168,7 @@ public static class Scenes
 		strip.Items = new Transform[levels + 1];
 		for (int i = 0; i <= levels; i++) {
 			var card = Sprite("Card" + (i + 1), strip.transform, 4 * i);
+			Box(card, 3, 3);
 			if (i < levels) {
 				var item = card.AddComponent<LevelSelectItem>();
 				item.LevelNumber = i + 1;

@@ -34,6 +34,12 @@ namespace UnityEngine
 			public float WakeAt;
 		}
 
+		/// <summary>Every live component of that type, in creation order.</summary>
+		public static T[] All<T>()
+		{
+			return Components.OfType<T>().ToArray();
+		}
+
 		public static void Print(string line)
 		{
 			line = "[" + Frame + "] " + line;
@@ -80,8 +86,10 @@ namespace UnityEngine
 			AudioSettings.dspTime += FrameTime;
 			while (Time.timeScale > 0 && fixedTime + Time.fixedDeltaTime <= Time.time + 0.0001f) {
 				fixedTime += Time.fixedDeltaTime;
+				Time.deltaTime = Time.fixedDeltaTime;
 				Send("FixedUpdate");
 			}
+			Time.deltaTime = FrameTime * Time.timeScale;
 			Send("Update");
 			foreach (Coroutine c in Coroutines.ToArray()) {
 				if (c.Owner && c.Owner.gameObject.activeInHierarchy && Time.time >= c.WakeAt) {
@@ -246,7 +254,7 @@ namespace UnityEngine
 				}
 				for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType) {
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-						if (!f.IsNotSerialized && !f.IsInitOnly) {
+						if ((f.Attributes & (FieldAttributes.NotSerialized | FieldAttributes.InitOnly)) == 0) {
 							f.SetValue(pair.Value, Remap(f.GetValue(c), map));
 						}
 					}

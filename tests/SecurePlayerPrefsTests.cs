@@ -6,7 +6,7 @@ public class SecurePlayerPrefsTests
 	[Fact]
 	public void StoresIntsAndFloatsWithACheckAndRejectsATamperedValue()
 	{
-		World.Start(0);
+		World.ClearPrefs();
 		SecurePlayerPrefs.SetInt("HighScoreLevel1", 1200);
 		SecurePlayerPrefs.SetFloat("Volume", 0.3f);
 		SecurePlayerPrefs.Save();
