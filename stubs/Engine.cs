@@ -191,10 +191,8 @@ namespace UnityEngine
 				building = true;
 				SceneBuilders[n]();
 				building = false;
-				foreach (GameObject go in Objects.ToArray()) {
-					if (!before.Contains(go) && go.transform.parent == null) {
-						Wake(go);
-					}
+				foreach (GameObject go in Objects.Where(o => !before.Contains(o) && o.transform.parent == null).ToArray()) {
+					Wake(go);
 				}
 			}
 		}
