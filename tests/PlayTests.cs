@@ -68,4 +68,69 @@ public class PlayTests
 		Assert.False(World.Julia.HaveHalo);
 		Assert.Equal(5, World.Julia.Lives);
 	}
+
+	[Fact]
+	public void FireballsAndHurtingAreasHurtAndDeadZonesKill()
+	{
+		World.Level(World.Map("LevelNumber=1", "          <     H   D"));
+		World.Julia.HaveWings = true;
+		World.Julia.HaveHalo = true;
+		World.Play("60 RightArrow");
+		Assert.False(World.Julia.HaveWings);
+		Assert.True(World.Julia.HaveHalo);
+		World.Play("90 RightArrow");
+		Assert.False(World.Julia.HaveHalo);
+		Assert.False(World.Printed("play Die"));
+		World.Play("40 RightArrow");
+		Assert.True(World.Printed("play Die"));
+	}
+
+	[Fact]
+	public void StompingTheBossTopHurtsItAndBouncesJuliaHigh()
+	{
+		World.Level(World.Map("LevelNumber=1", "     X"));
+		World.Play("30 Space RightArrow", "10 Space", "300");
+		Assert.True(World.Printed("destroyed Boss"));
+		Assert.Equal(3, Engine.Output.Count(l => l.Contains("play Smash")));
+		Assert.Equal(5, World.Julia.Lives);
+	}
+
+	[Fact]
+	public void FallingOffTheBottomKillsAndSheRespawnsOnGroundWithALifeLess()
+	{
+		World.Level("LevelNumber=1\n\n\n\n########  ##########################");
+		World.Play("65 RightArrow", "30");
+		Assert.True(World.Printed("play Die"));
+		Assert.Equal(5, World.Julia.Lives);
+		World.Play("90");
+		Assert.Equal(4, World.Julia.Lives);
+		Assert.Equal(-4.5f, World.Julia.transform.position.x, 3);
+		Assert.Equal(1.4f, World.Julia.transform.position.y, 3);
+	}
+
+	[Fact]
+	public void TheWinZoneEndsTheLevelAndTheMenuShowsTheNewHighScore()
+	{
+		World.Level(World.Map("LevelNumber=1", "          W"));
+		World.Julia.Score = 700;
+		World.Play("80 RightArrow", "80");
+		Assert.Equal(2, Application.loadedLevel);
+		Assert.True(Shared.Level.Complete);
+		World.Play("30");
+		Assert.Equal(1, Application.loadedLevel);
+		Assert.Equal(700, SecurePlayerPrefs.GetInt("HighScoreLevel1", 0));
+		Assert.Equal("High Score: 700", World.One<LevelSelectItem>().HighScoresText.text);
+	}
+
+	[Fact]
+	public void ThePuppyRunsOffAfterASecondWithAThunderclap()
+	{
+		World.Level(World.Map("LevelNumber=1", "    P"));
+		World.Play("45");
+		Assert.False(World.Printed("play Thunder"));
+		World.Play("10");
+		Assert.True(World.Printed("play Thunder"));
+		World.Play("100");
+		Assert.True(World.Printed("destroyed Puppy"));
+	}
 }
