@@ -253,7 +253,8 @@ public static class Scenes
 			}
 			break;
 		case 'C':
-			Box(Obj("Checkpoint", part, x, y), 10, height, 4.5f, height / 2f - y).gameObject.AddComponent<Checkpoint>();
+			// The zone reaches below the floor, where a fall ends.
+			Box(Obj("Checkpoint", part, x, y), 10, height + 5, 4.5f, (height - 5) / 2f - y).gameObject.AddComponent<Checkpoint>();
 			break;
 		case 'W':
 			Box(Obj("WinZone", part, x, y), 1, height, 0, height / 2f - y).gameObject.AddComponent<WinZone>();
