@@ -33,7 +33,7 @@ public class PlayTests
 		World.Julia.HaveHalo = true;
 		World.Play("10 Space", "120");
 		Assert.True(World.Printed("play BreakBlock"));
-		Assert.True(World.Printed("destroyed Block"));
+		Assert.Empty(Engine.All<Block>());
 		Assert.True(World.Printed("destroyed BlockParts"));
 	}
 
