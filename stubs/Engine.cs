@@ -32,6 +32,7 @@ namespace UnityEngine
 			public MonoBehaviour Owner;
 			public IEnumerator Routine;
 			public float WakeAt;
+			public int WakeFrame;
 		}
 
 		/// <summary>Every live component of that type, in creation order.</summary>
@@ -92,7 +93,7 @@ namespace UnityEngine
 			Time.deltaTime = FrameTime * Time.timeScale;
 			Send("Update");
 			foreach (Coroutine c in Coroutines.ToArray()) {
-				if (c.Owner && c.Owner.gameObject.activeInHierarchy && Time.time >= c.WakeAt) {
+				if (c.Owner && c.Owner.gameObject.activeInHierarchy && Time.time >= c.WakeAt && Frame >= c.WakeFrame) {
 					Advance(c);
 				}
 			}
@@ -118,6 +119,7 @@ namespace UnityEngine
 			else {
 				var wait = c.Routine.Current as WaitForSeconds;
 				c.WakeAt = wait == null ? 0 : Time.time + wait.seconds;
+				c.WakeFrame = Frame + 1;
 			}
 		}
 
