@@ -1,12 +1,11 @@
 // Stand-in for the Unity engine's input: keys, mouse and touches as the host sets them each frame.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
 	public enum KeyCode { None, Space, LeftControl, Escape, P, A, D, W, S, LeftArrow, RightArrow, UpArrow, DownArrow }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Stationary }
 
 	public struct Touch
 	{
