@@ -95,6 +95,10 @@ public static class Player
 		string line = string.Format("status scene {0} timeScale {1} julia {2} lives {3} score {4} halo {5} wings {6} texts {7}/{8} options {9}",
 			Application.loadedLevel, Time.timeScale, julia.transform.position, julia.Lives, julia.Score, julia.HaveHalo, julia.HaveWings,
 			julia.LivesText.text, julia.ScoreText.text, Shared.Instance.Options.activeSelf);
+		if (Shared.Instance.GameUI.activeSelf) {
+			TextMesh fps = Engine.All<HUDFPS>()[0].GetComponent<TextMesh>();
+			line += string.Format(" fps \"{0}\" rgb {1:F2} {2:F2} {3:F2} shown {4}", fps.text, fps.color.r, fps.color.g, fps.color.b, fps.GetComponent<MeshRenderer>().enabled);
+		}
 		MainMenu menu = MainMenu.Instance;
 		if (menu != null) {
 			var scores = menu.LevelSelect.Items.Select(t => t.GetComponent<LevelSelectItem>()).Where(i => i != null).Select(i => i.HighScoresText.text);
