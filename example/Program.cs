@@ -59,11 +59,12 @@ public static class Player
 			string verb = word.Length > 1 ? word[1] : "";
 			bool pointing = verb == "click" || verb == "touch" || verb == "drag";
 			var keys = pointing ? new KeyCode[0] : word.Skip(1).Select(Enum.Parse<KeyCode>).ToArray();
-			Vector3 start = pointing ? Centre(word[2]) : Vector3.zero;
+			// The pointer stays where it was put on the screen; a drag's DX is turned into screen units at the start.
+			Vector3 start = pointing ? Camera.main.WorldToScreenPoint(Centre(word[2])) : Vector3.zero;
+			float width = verb == "drag" ? Camera.main.WorldToScreenPoint(Centre(word[2]) + new Vector3(float.Parse(word[3], System.Globalization.CultureInfo.InvariantCulture), 0, 0)).x - start.x : 0;
 			for (int f = 0; f < frames; f++) {
 				if (pointing) {
-					float dx = verb == "drag" && frames > 1 ? float.Parse(word[3], System.Globalization.CultureInfo.InvariantCulture) * f / (frames - 1) : 0;
-					pointer = Camera.main.WorldToScreenPoint(start + new Vector3(dx, 0, 0));
+					pointer = start + new Vector3(frames > 1 ? width * f / (frames - 1) : 0, 0, 0);
 				}
 				Input.Set(keys, pointing && verb != "touch", verb == "touch", pointer);
 				Engine.Step();

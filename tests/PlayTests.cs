@@ -13,7 +13,7 @@ public class PlayTests
 		World.Level(World.Map("LevelNumber=1 MaxCameraX=3", "                                        c", "", "", "              #"));
 		World.Play("40 Space");
 		Assert.Equal(6.4f, World.Julia.transform.position.y, 2);
-		World.Play("30", "130 RightArrow");
+		World.Play("30", "70 RightArrow", "60 touch Right");
 		Assert.Equal(5.19f, World.Julia.transform.position.x, 2);
 		Assert.Equal(3f, Camera.main.transform.position.x);
 		Assert.Equal(-0.3f, Engine.All<BackgroundLayer>()[0].transform.localPosition.x, 3);
