@@ -60,8 +60,9 @@ public static class Player
 			bool pointing = verb == "click" || verb == "touch" || verb == "drag";
 			var keys = pointing ? new KeyCode[0] : word.Skip(1).Select(Enum.Parse<KeyCode>).ToArray();
 			// The pointer stays where it was put on the screen; a drag's DX is turned into screen units at the start.
-			Vector3 start = pointing ? Camera.main.WorldToScreenPoint(Centre(word[2])) : Vector3.zero;
-			float width = verb == "drag" ? Camera.main.WorldToScreenPoint(Centre(word[2]) + new Vector3(float.Parse(word[3], System.Globalization.CultureInfo.InvariantCulture), 0, 0)).x - start.x : 0;
+			Vector3 centre = pointing ? Centre(word[2]) : Vector3.zero;
+			Vector3 start = pointing ? Camera.main.WorldToScreenPoint(centre) : Vector3.zero;
+			float width = verb == "drag" ? Camera.main.WorldToScreenPoint(centre + new Vector3(float.Parse(word[3], System.Globalization.CultureInfo.InvariantCulture), 0, 0)).x - start.x : 0;
 			for (int f = 0; f < frames; f++) {
 				if (pointing) {
 					pointer = start + new Vector3(frames > 1 ? width * f / (frames - 1) : 0, 0, 0);
