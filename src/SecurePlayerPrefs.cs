@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -41,13 +42,13 @@ public static class SecurePlayerPrefs
         PlayerPrefs.SetFloat(CalculateMD5Hash(key),value);
         // Set and Get must turn the value into the same text, or the check fails and reads return
         // the default.
-        PlayerPrefs.SetString(CalculateMD5Hash(key+"Hash"),CalculateMD5Hash(key+value+Secret));
+        PlayerPrefs.SetString(CalculateMD5Hash(key+"Hash"),CalculateMD5Hash(key+value.ToString(CultureInfo.InvariantCulture)+Secret));
     }
 
     public static float GetFloat (string key, float defaultValue)
     {
         float value = PlayerPrefs.GetFloat(CalculateMD5Hash(key),defaultValue);
-        if (PlayerPrefs.GetString(CalculateMD5Hash(key+"Hash"),string.Empty)!=CalculateMD5Hash(key+value+Secret)) return defaultValue;
+        if (PlayerPrefs.GetString(CalculateMD5Hash(key+"Hash"),string.Empty)!=CalculateMD5Hash(key+value.ToString(CultureInfo.InvariantCulture)+Secret)) return defaultValue;
         return value;
     }
 

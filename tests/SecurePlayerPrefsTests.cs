@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -16,5 +17,14 @@ public class SecurePlayerPrefsTests
 
 		PlayerPrefs.SetInt(SecurePlayerPrefs.CalculateMD5Hash("HighScoreLevel1"), 999999);
 		Assert.Equal(7, SecurePlayerPrefs.GetInt("HighScoreLevel1", 7));
+
+		// A float saved under one culture reads back under another.
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		SecurePlayerPrefs.SetFloat("Volume", 0.5f);
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		float volume = SecurePlayerPrefs.GetFloat("Volume", 0);
+		CultureInfo.CurrentCulture = culture;
+		Assert.Equal(0.5f, volume);
 	}
 }
