@@ -477,6 +477,7 @@ public abstract class PlatformerCharacter : CollidableObject
 		// falls once MaxGlideTime has passed.
 		if (hitHead) {
 			JumpState = JumpStates.Gliding;
+			GlideStartTime = Time.time;
 		}
 
 		// The only write of the corrected position; nothing moves until every hit is resolved.
