@@ -10,7 +10,7 @@ public static class SecurePlayerPrefs
   public static string CalculateMD5Hash(string input)
   {
       byte[] inputBytes = Encoding.UTF8.GetBytes(input);
-      byte[] hash = MD5.Create().ComputeHash(inputBytes);
+      byte[] hash = MD5.HashData(inputBytes);
       StringBuilder sb = new StringBuilder();
       for (int i = 0; i < hash.Length; i++) 
       { 
