@@ -70,7 +70,7 @@ public class Fireball : CollidableObject
 				// Only the player reacts; the fireball passes through every other collidable.
 				if (co is Julia)
 				{
-					(co as Julia).HitBy(this);
+					co.HitBy(this);
 				}
 			}
 		}

@@ -14,9 +14,9 @@ public class HUDFPS : MonoBehaviour
 	{
 		// Falls back to a TextMesh when there is no GUIText, and disables itself if neither
 		// exists, so Update never runs without a target.
-		if(!(bool)GetComponent<GUIText>()) {
+		if(!GetComponent<GUIText>()) {
 			textMesh = GetComponent<TextMesh>();
-			if (!(bool)textMesh) {
+			if (!textMesh) {
 				Debug.Log("UtilityFramesPerSecond needs a GUIText component!");
 				enabled = false;
 				return;

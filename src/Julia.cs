@@ -211,7 +211,7 @@ public class Julia : PlatformerCharacter
 				if (!block.PowerUpUsed) {
 					block.GetComponentInChildren<SpriteRenderer>().color = new Color(0.35f, 0.35f, 0.35f);
 					block.PowerUpUsed = true;
-					var o = (GameObject)Instantiate(PowerUp);
+					var o = Instantiate(PowerUp);
 					var newPos = o.transform.position;
 					newPos.x = block.transform.position.x;
 					newPos.y = block.transform.position.y;
@@ -248,8 +248,7 @@ public class Julia : PlatformerCharacter
 		if (TimeOfDeath != 0)
 			return;
 		if (other is Enemy) {
-			var enemy = (Enemy)other;
-			enemy.HitBy(this);
+			other.HitBy(this);
 			Shared.Instance.PlaySmashClip();
 			Bounce(BounceAmounts.Small);
 		}
@@ -322,7 +321,7 @@ public class Julia : PlatformerCharacter
 		for (var i = 0; i < KillsThisJump; ++i)
 			score += 200;
 		Score += score;
-		var o = (GameObject)Instantiate(PointsEarned);
+		var o = Instantiate(PointsEarned);
 		o.transform.position = enemy.transform.position;
 		o.SetActive(true);
 		o.GetComponentInChildren<TextMesh>().text = score.ToString("n0");

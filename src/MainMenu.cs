@@ -38,7 +38,7 @@ public class MainMenu : MonoBehaviour
 		
 		// Items without a LevelSelectItem are skipped. A missing score shows as 0.
 		foreach (Transform t in LevelSelect.Items) {
-			var lvlSelectItem = ((Component)t).gameObject.GetComponent<LevelSelectItem>();
+			var lvlSelectItem = t.gameObject.GetComponent<LevelSelectItem>();
 			if (lvlSelectItem == null)
 				continue;
 			var score = SecurePlayerPrefs.GetInt("HighScoreLevel" + lvlSelectItem.LevelNumber, 0);
@@ -54,7 +54,7 @@ public class MainMenu : MonoBehaviour
 	public void SelectionChanged()
 	{
 		// Play is shown only when the selected item is a level entry.
-		PlayBtn.SetActive(((Component)LevelSelect.Items[LevelSelect.SelectedIndex]).GetComponent<LevelSelectItem>() != null);
+		PlayBtn.SetActive(LevelSelect.Items[LevelSelect.SelectedIndex].GetComponent<LevelSelectItem>() != null);
 	}
 
 	public void PlayBtnClicked()
