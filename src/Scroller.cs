@@ -242,10 +242,10 @@ public class Scroller : MonoBehaviour
 			if (Shared.InputEnabled && Input.GetMouseButtonUp (0)) {
 				// If it's been a while since we last calculated the mouse
 				// movement excluding then don't bother using it
-				float msSince = Time.time - LastMouseVelocityTime;
+				float secondsSince = Time.time - LastMouseVelocityTime;
 				// A release more than 0.3 s after the last velocity sample counts as a stop, not a
 				// flick.
-				if (msSince > 0.3f) {
+				if (secondsSince > 0.3f) {
 					LastMouseVelocity = 0f;
 				}
 				if (TrackMouse) {
@@ -253,10 +253,10 @@ public class Scroller : MonoBehaviour
 					Vector3 pos2 = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 					Vector3 pos1 = Camera.main.ScreenToWorldPoint (MouseLocationAtDown);
 					Vector3 delta = pos2 - pos1;
-					msSince = Time.time - TimeAtMouseDown;
+					secondsSince = Time.time - TimeAtMouseDown;
 					// Moving under 2 world units in under 1 second counts as a tap: the strip
 					// jumps to the tapped item instead of flinging.
-					if (delta.magnitude < 2f && msSince < 1f) {
+					if (delta.magnitude < 2f && secondsSince < 1f) {
 						// Didn't slip, so assume it's a tap
 						LastMouseVelocity = 0f;
 						
@@ -386,8 +386,8 @@ public class Scroller : MonoBehaviour
 			// Velocity is resampled only after moving more than MinVelocityRecalcMovementAmount.
 			// For example, 2 units in 0.1 s with VelocitySpeed 1 gives 20 units per second.
 			if (Mathf.Abs (move) > MinVelocityRecalcMovementAmount) {
-				float msSince = Time.time - LastMouseVelocityTime;
-				LastMouseVelocity = move / msSince * VelocitySpeed;
+				float secondsSince = Time.time - LastMouseVelocityTime;
+				LastMouseVelocity = move / secondsSince * VelocitySpeed;
 				LastMouseVelocityPos = LastMousePos;
 				LastMouseVelocityTime = Time.time;
 			}
