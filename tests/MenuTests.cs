@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs outside play: boot, level select, starting a level, options, HUD, Facebook.
+/// The game outside play: boot, level select, starting a level, options, HUD, Facebook.
 /// </summary>
 public class MenuTests
 {

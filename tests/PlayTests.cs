@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs in play: running, blocks, power-ups, enemies, hazards, damage, winning, the puppy.
+/// The game in play: running, blocks, power-ups, enemies, hazards, damage, winning, the puppy.
 /// </summary>
 public class PlayTests
 {
